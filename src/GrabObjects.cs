@@ -1,0 +1,18 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds no behaviour; Start and Update have empty bodies.
+/// </summary>
+public class GrabObjects : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+}
