@@ -432,6 +432,14 @@ public class DalbedexRigHandWithAttack2 : SkeletalHand
     }
 
     /// <summary>
+    /// Receives SetWeapon from DalbedexButton: 1 is sword, 2 is spell.
+    /// </summary>
+    public void SetWeapon(int weapon)
+    {
+        GameManager.WeaponType = weapon;
+    }
+
+    /// <summary>
     /// Clears both fields, so neither HoldObject nor PutItemBack moves any item until a new pickup.
     /// </summary>
     public void SetHandHoldingNull()
