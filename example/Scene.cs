@@ -33,7 +33,7 @@ public static class Scene
         GameObject player = Add("Player", "Player", null, PlayerStart);
         player.AddComponent<FollowRotation>();
         GameObject miniMap = Add("MiniMap", "MiniMap", player.transform, new Vector3(0f, 0.3f, 0.3f));
-        miniMap.AddComponent<Renderer>();
+        miniMap.AddComponent<Renderer>().enabled = false;
         miniMap.AddComponent<MiniMapDisplay>();
 
         GameObject rig = Add("CameraRig", "Untagged", null, PlayerStart + Vector3.up * 0.519f);

@@ -56,13 +56,6 @@ namespace UnityEngine
             return v + q.w * t + Vector3.Cross(u, t);
         }
 
-        public static Quaternion AngleAxis(float angle, Vector3 axis)
-        {
-            float half = angle * MathF.PI / 360f;
-            Vector3 a = axis.normalized * MathF.Sin(half);
-            return new Quaternion(a.x, a.y, a.z, MathF.Cos(half));
-        }
-
         /// <summary>The rotation whose forward is <paramref name="forward"/> and whose up lies toward <paramref name="up"/>.</summary>
         public static Quaternion LookRotation(Vector3 forward, Vector3 up)
         {

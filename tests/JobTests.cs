@@ -138,7 +138,7 @@ public class JobTests : Play
     [Fact]
     public void J12_ClosingAndOpeningTheHandFiresABallFromTheMarker()
     {
-        Get<Transform>("CenterEyeAnchor").localRotation = Quaternion.AngleAxis(30f, Vector3.up);
+        Get<Transform>("CenterEyeAnchor").localRotation = new Quaternion(0f, 0.258819f, 0f, 0.9659258f);
         Run("hand right 0 -200 -300", "wait 0.02", "press WeaponButton", "wait 0.02", "press WeaponButton", "wait 0.02");
         Transform target = Find("Target").transform;
         Near(Find("palm").transform.position + new Vector3(0f, -0.03f, 0.14f), target.position);
@@ -295,7 +295,7 @@ public class JobTests : Play
     [Fact]
     public void J23_BodyTurnsWithTheHeadAndTheRigStaysAbove()
     {
-        Get<Transform>("CenterEyeAnchor").localRotation = Quaternion.AngleAxis(90f, Vector3.up);
+        Get<Transform>("CenterEyeAnchor").localRotation = new Quaternion(0f, 0.7071068f, 0f, 0.7071068f);
         Find("Player").transform.position = new Vector3(5f, 1f, 5f);
         Run("wait 0.02");
         Assert.Equal(Find("CenterEyeAnchor").transform.rotation, Find("Player").transform.rotation);
