@@ -253,6 +253,8 @@ public class JobTests : Play
     [Fact]
     public void J21_EnemyAttacksInRangeTakesDamageAndDies()
     {
+        Run("wait 0.1");
+        Assert.Equal("Walk", Get<Animation>("Slime").playing);
         Find("SlimeRoot").transform.position = Scene.PlayerStart + new Vector3(0f, -1f, 2f);
         GetAttacked slime = Get<GetAttacked>("Slime");
         Run("wait 0.1");
