@@ -65,22 +65,13 @@ public static class Scene
         hands.AddComponent<CircleGesture>().particle = particle;
         hands.AddComponent<HandOutScreenDect>();
         controller.leftGraphicsModel = HandModel<DalbedexRigiHand>("LeftHandModel", "LeftHand");
-        if (firstAttackHand)
-        {
-            DalbedexRigHandWithAttack right = HandModel<DalbedexRigHandWithAttack>("RightHandModel", "RightHand");
-            right.ball = ball;
-            right.fireball = fireball;
-            right.fireRate = 0.5f;
-            controller.rightGraphicsModel = right;
-        }
-        else
-        {
-            DalbedexRigHandWithAttack2 right = HandModel<DalbedexRigHandWithAttack2>("RightHandModel", "RightHand");
-            right.ball = ball;
-            right.fireball = fireball;
-            right.fireRate = 0.5f;
-            controller.rightGraphicsModel = right;
-        }
+        SkeletalHand right = firstAttackHand
+            ? HandModel<DalbedexRigHandWithAttack>("RightHandModel", "RightHand")
+            : HandModel<DalbedexRigHandWithAttack2>("RightHandModel", "RightHand");
+        Set(right, "ball", ball);
+        Set(right, "fireball", fireball);
+        Set(right, "fireRate", 0.5f);
+        controller.rightGraphicsModel = right;
 
         // The inventory shelf; items rest at the local positions the scripts return them to.
         GameObject inventory = Add("Inventory", "Untagged", null, PlayerStart + Vector3.down * 0.53f + Vector3.back * 0.23f);
