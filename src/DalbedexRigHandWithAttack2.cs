@@ -235,9 +235,9 @@ public class DalbedexRigHandWithAttack2 : SkeletalHand
         if (_camera != null)
         {
             Vector3 point = _camera.WorldToScreenPoint(GetPalmCenter());
-            // Both axes use screenRatioX; with a ratio of 0.2 on a 1000x800 view the palm must be
-            // past x 800 and y 640, the upper-right corner.
-            if (point.x > (1 - screenRatioX) * screenX && point.y > (1 - screenRatioX) * screenY)
+            // With both ratios at 0.2 on a 1000x800 view the palm must be past x 800 and y 640,
+            // the upper-right corner.
+            if (point.x > (1 - screenRatioX) * screenX && point.y > (1 - screenRatioY) * screenY)
             {
                 gameManager.SendMessage("ExistUI");
 
@@ -304,6 +304,8 @@ public class DalbedexRigHandWithAttack2 : SkeletalHand
             }
             else if (col.tag == "Item_Essence" && handHolding != "Essence")
             {
+                // Hidden while its count is 0, so InitHand's lookup by tag may have missed it.
+                Item_Essence = col.gameObject;
                 holdingBefore = handHolding;
                 handHolding = "Essence";
                 gameManager.SendMessage("ItemsInRight", handHolding);
@@ -400,8 +402,7 @@ public class DalbedexRigHandWithAttack2 : SkeletalHand
     }
 
     /// <summary>
-    /// The item held before is sent back to its rest position; the natural-resource branches test
-    /// handHolding, so they act only when no crafting item was held before.
+    /// The item held before is sent back to its rest position.
     /// </summary>
     private void PutItemBack()
     {
@@ -421,11 +422,11 @@ public class DalbedexRigHandWithAttack2 : SkeletalHand
         {
             Item_HealthPotion.transform.localPosition = new Vector3(0.4f, 0.892f, 3.84f);
         }
-        else if(handHolding == "Natural_Mushroom")
+        else if(holdingBefore == "Natural_Mushroom")
         {
             Natural_Mushroom.transform.localPosition = new Vector3(0.4f, -3.78f, 4.0f);
         }
-        else if(handHolding == "Natural_Essence")
+        else if(holdingBefore == "Natural_Essence")
         {
             Natural_Essence.transform.localPosition = new Vector3(0.6f, -3.8f, 3.9f);
         }

@@ -264,6 +264,8 @@ public class DalbedexRigiHand : SkeletalHand
             }
             else if (col.tag == "Item_Essence" && handHolding != "Essence")
             {
+                // Hidden while its count is 0, so InitHand's lookup by tag may have missed it.
+                Item_Essence = col.gameObject;
                 holdingBefore = handHolding;
                 handHolding = "Essence";
                 gameManager.SendMessage("ItemsInLeft", handHolding);
@@ -355,11 +357,11 @@ public class DalbedexRigiHand : SkeletalHand
         {
             Item_HealthPotion.transform.localPosition = new Vector3(0.4f, 0.892f, 3.84f);
         }
-        else if (handHolding == "Natural_Mushroom")
+        else if (holdingBefore == "Natural_Mushroom")
         {
             Natural_Mushroom.transform.localPosition = new Vector3(0.4f, -3.78f, 4f);
         }
-        else if (handHolding == "Natural_Essence")
+        else if (holdingBefore == "Natural_Essence")
         {
             Natural_Essence.transform.localPosition = new Vector3(0.6f, -3.8f, 3.9f);
         }

@@ -18,14 +18,16 @@ public class DetectCombination : MonoBehaviour {
 
         Collider[] colliders = Physics.OverlapSphere(transform.position, 0.05f);
 	
-        // CheckRecipe is sent once for each matching collider in every frame while both hands are
-        // tracked and a mushroom is within 0.05 units, so several potions can be credited during
-        // one contact.
+        // CheckRecipe is sent once a contact: both hands let go, so the ingredients stay in the
+        // slots it returns them to.
         foreach (Collider c in colliders)
 	    { 
 		  if (GameObject.FindGameObjectWithTag("RightHand") != null && GameObject.FindGameObjectWithTag("LeftHand") != null && c.tag == "Item_Mushroom")
 		  {
               gameManager.SendMessage("CheckRecipe", "HealthPotion");
+              GameObject.FindGameObjectWithTag("RightHand").SendMessage("SetHandHoldingNull");
+              GameObject.FindGameObjectWithTag("LeftHand").SendMessage("SetHandHoldingNull");
+              break;
 		  }
 	    }
 	 }

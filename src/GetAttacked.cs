@@ -29,6 +29,7 @@ public class GetAttacked : MonoBehaviour {
     GameObject skeleton;
 
     float temp2;
+    bool dead;
 
     private AudioSource[] audios;
 
@@ -60,10 +61,10 @@ public class GetAttacked : MonoBehaviour {
 	void Update () {
 
         Attack();
-        // This branch runs on every frame while health is at or below zero, so the death
-        // animation, the death sound and DestoryEnemy fire again until the object is gone.
-        if(health <= 0)
+        // The death branch runs once, so the death sound plays through until the object is gone.
+        if(health <= 0 && !dead)
         {
+            dead = true;
             live = false;
             anim.CrossFade("Dead");
             audios[0].Stop();

@@ -38,9 +38,6 @@ public class HitApplyDamage : MonoBehaviour {
             collision.gameObject.BroadcastMessage("ApplyDamage", 3f);
 
             audio.Play();
-            // Play(44100) schedules the same source after 44100 samples, which is one second at
-            // the 44.1 kHz rate that this delay assumes.
-            audio.Play(44100);
 
         }else if (collision.gameObject.tag == "Skeleton")
 
@@ -49,7 +46,6 @@ public class HitApplyDamage : MonoBehaviour {
             collision.gameObject.BroadcastMessage("ApplyDamage", 3f);
 
             audio.Play();
-            audio.Play(44100);
 
         }
     }
@@ -66,7 +62,6 @@ public class HitApplyDamage : MonoBehaviour {
             other.gameObject.BroadcastMessage("ApplyDamage", 3f);
 
             audio.Play();
-            audio.Play(44100);
 
         }else if (other.tag == "Skeleton")
 
@@ -74,7 +69,6 @@ public class HitApplyDamage : MonoBehaviour {
 
             other.gameObject.BroadcastMessage("ApplyDamage", 3f);
             audio.Play();
-            audio.Play(44100);
 
         }
 

@@ -196,8 +196,12 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public bool isPlaying;
-        public void Play() => isPlaying = true;
-        public void Play(ulong delay) => isPlaying = true;
+        float start;
+        /// <summary>Seconds since the sound started; below 0 while a delayed Play waits.</summary>
+        public float time => Time.time - start;
+        public void Play() => Play(0);
+        /// <summary>Restarts the sound after a delay in samples at 44.1 kHz.</summary>
+        public void Play(ulong delay) { isPlaying = true; start = Time.time + delay / 44100f; }
         public void Stop() => isPlaying = false;
     }
 

@@ -93,6 +93,11 @@ public class JobTests : Play
         Near(Find("palm").transform.position, Rest("Item_HealthPotion"));
         Run("nohand right", "wait 0.04");
         Near(new Vector3(0.04f, 0.5592f, 10.154f), Rest("Item_HealthPotion"));
+        Vector3 natural = Rest("Natural_Essence");
+        Run(Hand("right", Find("Essence").transform.position), "wait 0.1");
+        Run(Hand("right", Rest("Item_Essence")), "wait 0.04", "hand right 0 -200 -300", "wait 0.04");
+        Near(natural, Rest("Natural_Essence"));
+        Near(Find("palm").transform.position, Rest("Item_Essence"));
     }
 
     [Fact]
@@ -170,7 +175,7 @@ public class JobTests : Play
     public void J14_MushroomTouchingTheBottleMakesAPotion()
     {
         Vector3 mushroom = Rest("Item_Mushroom"), bottle = Rest("Item_Bottle");
-        Run(Hand("left", mushroom, "sphere 30"), Hand("right", bottle), "wait 0.04", Hand("right", mushroom + Vector3.forward * 0.06f), "wait 0.02", Hand("right", bottle), "wait 0.04");
+        Run(Hand("left", mushroom, "sphere 30"), Hand("right", bottle), "wait 0.04", Hand("right", mushroom + Vector3.forward * 0.06f), "wait 0.1", Hand("right", bottle), "wait 0.04");
         Assert.Equal("3", Label("Label_Potion"));
         Assert.Equal("98", Label("Label_Bottle"));
         Assert.Equal("1", Label("Label_Mushroom"));
@@ -277,7 +282,9 @@ public class JobTests : Play
         AudioSource[] sounds = slime.GetComponents<AudioSource>();
         Assert.Equal("Dead", Get<Animation>("Slime").playing);
         Assert.True(sounds[2].isPlaying && !sounds[0].isPlaying);
-        Run("wait 1.1");
+        Run("wait 0.5");
+        Assert.InRange(sounds[2].time, 0.5f, 0.6f);
+        Run("wait 0.6");
         Assert.Null(Find("SlimeRoot"));
     }
 
@@ -289,7 +296,7 @@ public class JobTests : Play
         Find("SlimeRoot").transform.position = Find("palm").transform.position + Vector3.forward * 0.3f;
         Run("wait 0.04");
         Assert.Equal(7f, slime.GetComponent<GetAttacked>().health);
-        Assert.True(Get<AudioSource>("Sword").isPlaying);
+        Assert.True(Get<AudioSource>("Sword").isPlaying && Get<AudioSource>("Sword").time >= 0f);
         Find("Sword").SendMessage("OnParticleCollision", slime);
         Assert.Equal(3f, slime.GetComponent<GetAttacked>().health);
     }
