@@ -28,7 +28,7 @@ public class GetAttacked : MonoBehaviour {
     public int Damage;
     GameObject skeleton;
 
-    float temp2;
+    float distanceToSkeleton;
     bool dead;
 
     private AudioSource[] audios;
@@ -108,15 +108,15 @@ public class GetAttacked : MonoBehaviour {
 
         if (skeleton != null)
         {
-            temp2 = Vector3.Distance(transform.position, skeleton.transform.position);
+            distanceToSkeleton = Vector3.Distance(transform.position, skeleton.transform.position);
         }else
         {
             // With no skeleton, the distance is set beyond attackRange so the skeleton branch
             // cannot fire.
-            temp2 = attackRange + 10f;
+            distanceToSkeleton = attackRange + 10f;
         }
 
-        float temp = Vector3.Distance(transform.position, target.position);
+        float distanceToPlayer = Vector3.Distance(transform.position, target.position);
 
 
      
@@ -124,7 +124,7 @@ public class GetAttacked : MonoBehaviour {
 		
 	
 		      // The player takes priority when both the player and the skeleton are in range.
-		      if(temp < attackRange)
+		      if(distanceToPlayer < attackRange)
 		      {
 
 			      if(Time.time > attackTime)
@@ -139,7 +139,7 @@ public class GetAttacked : MonoBehaviour {
                   }
                   
 
-              }else if(temp2 < attackRange && playerNotAround)
+              }else if(distanceToSkeleton < attackRange && playerNotAround)
               {
                   if (Time.time > attackTime)
                   {
