@@ -118,7 +118,7 @@ public class DalbedexRigHandWithAttack : SkeletalHand
                 // release fires.
                 if(notClone)
                 {
-                UnityEngine.Object.Instantiate(fireball, fireCenter, Quaternion.identity);
+                Instantiate(fireball, fireCenter, Quaternion.identity);
                     notClone = false;
 
                     hasBall = true;
@@ -136,7 +136,7 @@ public class DalbedexRigHandWithAttack : SkeletalHand
 
                 for (int i = 0; i < Balls.Length; i++)
                 {
-                    UnityEngine.Object.Destroy(Balls[i], ballDied);
+                    Destroy(Balls[i], ballDied);
                 }
 
                 Fire();
@@ -154,10 +154,10 @@ public class DalbedexRigHandWithAttack : SkeletalHand
         if (Time.time > nextFire)
         {
             nextFire = Time.time + fireRate;
-            GameObject temp = Instantiate(ball, fireCenter, Quaternion.identity) as GameObject;
-            temp.transform.rotation = GetPalmRotation();
+            GameObject newBall = Instantiate(ball, fireCenter, Quaternion.identity) as GameObject;
+            newBall.transform.rotation = GetPalmRotation();
 
-            UnityEngine.Object.Destroy(temp, ballDied);
+            Destroy(newBall, ballDied);
         }
     }
 

@@ -186,7 +186,7 @@ public class DalbedexRigHandWithAttack2 : SkeletalHand
         // Fireballs found before the shot are scheduled for removal only when a shot is actually
         // spawned.
         GameObject Target = GameObject.FindGameObjectWithTag("Target");
-        GameObject temp;
+        GameObject newBall;
         GameObject[] Balls = GameObject.FindGameObjectsWithTag("FireBall");
 
         if (Time.time > nextFire)
@@ -194,12 +194,12 @@ public class DalbedexRigHandWithAttack2 : SkeletalHand
             nextFire = Time.time + fireRate;
             // The ball spawns at the target marker and takes the head anchor's rotation, so it
             // flies where the player looks rather than where the palm points.
-            temp = Instantiate(ball, Target.transform.position, Quaternion.identity) as GameObject;
-            temp.transform.rotation = GameObject.Find("CenterEyeAnchor").transform.rotation;
+            newBall = Instantiate(ball, Target.transform.position, Quaternion.identity) as GameObject;
+            newBall.transform.rotation = GameObject.Find("CenterEyeAnchor").transform.rotation;
 
             for (int i = 0; i < Balls.Length; i++)
             {
-                UnityEngine.Object.Destroy(Balls[i], ballDied);
+                Destroy(Balls[i], ballDied);
             }
 
         }
@@ -208,11 +208,11 @@ public class DalbedexRigHandWithAttack2 : SkeletalHand
     public void ChangSword()
     {
 
-        Transform target = GameObject.FindGameObjectWithTag("Sword").transform;
+        Transform sword = GameObject.FindGameObjectWithTag("Sword").transform;
 
 
-        target.position = fireCenter;
-        target.rotation = GetPalmRotation();
+        sword.position = fireCenter;
+        sword.rotation = GetPalmRotation();
 
 
     }
@@ -221,8 +221,7 @@ public class DalbedexRigHandWithAttack2 : SkeletalHand
     {
         Transform target = GameObject.FindGameObjectWithTag("Target").transform;
 
-        Vector3 temp = fireCenter;
-        target.position = temp;
+        target.position = fireCenter;
 
         // Offset applied in local space after setting the world position, e.g. 0.14 forward and
         // 0.03 down from the palm in the parent's frame.
@@ -275,7 +274,7 @@ public class DalbedexRigHandWithAttack2 : SkeletalHand
                 handHolding = "Natural_Essence";
                 gameManager.SendMessage("ItemsInRight", handHolding);
                 // Essence is destroyed on collection, unlike mushrooms, which are moved.
-                UnityEngine.Object.Destroy(col.gameObject);
+                Destroy(col.gameObject);
                 PutItemBack();
             }
         }
