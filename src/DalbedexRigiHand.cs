@@ -1,7 +1,5 @@
-using System;
 using Leap;
 using UnityEngine;
-using Unity = UnityEngine;
 
 /// <summary>
 /// Drives the rigid hand from tracking data, and adds palm-driven movement, a palm minimap and item
@@ -15,7 +13,7 @@ public class DalbedexRigiHand : SkeletalHand
     private float screenX, screenY;
     public float screenRatioX, screenRatioY;
     private GameObject MiniMap;
-    private UnityEngine.Camera _camera;
+    private Camera _camera;
 
     //----------------- hand 相关
     public static bool moving;
@@ -42,7 +40,7 @@ public class DalbedexRigiHand : SkeletalHand
     public override void InitHand()
     {
         MiniMap = GameObject.FindGameObjectWithTag("MiniMap");
-        _camera = GameObject.FindGameObjectWithTag("MainCamera").GetComponent<Unity::Camera>();
+        _camera = GameObject.FindGameObjectWithTag("MainCamera").GetComponent<Camera>();
 
         player =  GameObject.FindGameObjectWithTag("Player");
         Item_bottle = GameObject.FindGameObjectWithTag("Item_Bottle");
@@ -225,7 +223,7 @@ public class DalbedexRigiHand : SkeletalHand
                 // The collected mushroom is respawned at a random x in [-18, 78] and z in [14,
                 // 158], keeping its height.
                 col.gameObject.transform.position =
-                    new Vector3(UnityEngine.Random.Range(-18f,78f),col.gameObject.transform.position.y,UnityEngine.Random.Range(14f,158f));
+                    new Vector3(Random.Range(-18f,78f),col.gameObject.transform.position.y,Random.Range(14f,158f));
                 PutItemBack();
             }
             else if (col.tag == "Essence" && handHolding != "Natural_Essence")
