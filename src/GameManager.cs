@@ -18,7 +18,7 @@ public class GameManager : MonoBehaviour {
     /// Static, so it is shared by every instance and survives scene loads.
     /// </summary>
     public static bool miniMapGesture;
-    // 1 = Bow, 2 = Sword;
+    // 1 = Sword, 2 = Spell, 3 = Inventory;
     public static int WeaponType;
 
     //Item List;
@@ -230,7 +230,7 @@ public class GameManager : MonoBehaviour {
         }else
         {
             Item_bottle.SetActive(true);
-            Label_Bottle.text = string.Empty + count_bottle;
+            Label_Bottle.text = count_bottle.ToString();
         }
 
         if (count_Essence <= 0)
@@ -239,7 +239,7 @@ public class GameManager : MonoBehaviour {
             Label_Essence.text = string.Empty;
         }else{
             Item_Essence.SetActive(true);
-            Label_Essence.text = string.Empty + count_Essence;
+            Label_Essence.text = count_Essence.ToString();
         }
 
         if (count_HealthPotion <= 0)
@@ -249,7 +249,7 @@ public class GameManager : MonoBehaviour {
         }else
         {
             Item_HealthPotion.SetActive(true);
-            Label_Potion.text = string.Empty + count_HealthPotion;
+            Label_Potion.text = count_HealthPotion.ToString();
         }
 
         if (count_mushroom <= 0)
@@ -260,7 +260,7 @@ public class GameManager : MonoBehaviour {
         else
         {
             Item_mushroom.SetActive(true);
-            Label_Mushroom.text = string.Empty + count_mushroom;
+            Label_Mushroom.text = count_mushroom.ToString();
         }
     }
 
