@@ -2,8 +2,8 @@ using UnityEngine;
 using LMWidgets;
 
 /// <summary>
-/// Weapon toggle. Turning it on sends SetWeapon 1 and turning it off sends 2, matching the 1 = Bow,
-/// 2 = Sword note in GameManager.
+/// Weapon toggle. Turning it on sends SetWeapon 1 (sword) and turning it off sends 2 (spell), the
+/// values of GameManager.WeaponType.
 /// </summary>
 public class DalbedexButton : ButtonToggleBase
 {
