@@ -3,18 +3,18 @@ using LMWidgets;
 using UnityEngine;
 using Xunit;
 
-/// <summary>One test a job, numbered as in the scope's list.</summary>
+/// <summary>One test a job.</summary>
 public class JobTests : Play
 {
     [Fact]
-    public void J01_ClockShowsHoursAndMinutes()
+    public void ClockShowsHoursAndMinutes()
     {
         Run("wait 0.02");
         Assert.Matches(@"^(0\d|1[0-2]):[0-5]\d$", Label("Clock"));
     }
 
     [Fact]
-    public void J02_EachCircleSpawnsOneParticleAtItsCentre()
+    public void EachCircleSpawnsOneParticleAtItsCentre()
     {
         string log = Run("circle 0 200 -300", "wait 0.1");
         var particle = Assert.Single(Engine.Objects, g => g.name == "Particle(Clone)");
@@ -23,7 +23,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void J03_KeyWHidesAndShowsTheCamerasChildren()
+    public void KeyWHidesAndShowsTheCamerasChildren()
     {
         Transform eye = Find("CenterEyeAnchor").transform;
         Run("key W", "wait 0.02");
@@ -33,7 +33,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void J04_DataBindersWriteAndReadBackTheValue()
+    public void DataBindersWriteAndReadBackTheValue()
     {
         string log = Run("slide SliderText 0.5", "toggle ToggleText true", "dial DialText fire", "slide SliderModel 0.7");
         Assert.Equal("0.5", Label("SliderText"));
@@ -46,7 +46,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void J05_WeaponButtonSwitchesTheRightHandsWeapon()
+    public void WeaponButtonSwitchesTheRightHandsWeapon()
     {
         Run("hand right 0 -200 -300", "wait 0.02", "press WeaponButton", "wait 0.02");
         Assert.Equal(1, GameManager.WeaponType);
@@ -57,7 +57,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void J06_OpenLeftHandWalksAlongThePalmAndClosedStops()
+    public void OpenLeftHandWalksAlongThePalmAndClosedStops()
     {
         Transform player = Find("Player").transform;
         Run("hand left 0 -300 -300", "wait 1");
@@ -71,7 +71,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void J07_RolledPalmShowsTheMinimapAboveItElseItIsDismissed()
+    public void RolledPalmShowsTheMinimapAboveItElseItIsDismissed()
     {
         Renderer map = Get<Renderer>("MiniMap");
         Run("hand left 0 -300 -300 sphere 30 normal 0 1 0", "wait 0.1");
@@ -84,7 +84,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void J08_ItemInReachFollowsThePalmAndTheOneBeforeGoesBack()
+    public void ItemInReachFollowsThePalmAndTheOneBeforeGoesBack()
     {
         Vector3 bottle = Rest("Item_Bottle");
         Run(Hand("right", bottle), "wait 0.04", Hand("right", Rest("Item_HealthPotion") + Vector3.up * 0.03f), "wait 0.04");
@@ -101,7 +101,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void J09_WildMushroomAndEssenceAreCollected()
+    public void WildMushroomAndEssenceAreCollected()
     {
         GameObject wild = Engine.Objects.First(g => g.tag == "Mushroom");
         Run(Hand("right", wild.transform.position), "wait 0.1");
@@ -113,7 +113,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void J10_RightPalmInTheCornerOpensTheWeaponPanel()
+    public void RightPalmInTheCornerOpensTheWeaponPanel()
     {
         Transform panel = Find("WeaponUI").transform;
         Run("wait 1.5", "hand right 150 120 -300", "wait 0.1");
@@ -133,7 +133,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void J11_SwordFollowsThePalmAndTheMarkerIsParked()
+    public void SwordFollowsThePalmAndTheMarkerIsParked()
     {
         Run("hand right 0 -200 -300", "wait 0.02", "press WeaponButton", "wait 0.04");
         Near(Find("palm").transform.position, Find("Sword").transform.position);
@@ -141,7 +141,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void J12_ClosingAndOpeningTheHandFiresABallFromTheMarker()
+    public void ClosingAndOpeningTheHandFiresABallFromTheMarker()
     {
         Get<Transform>("CenterEyeAnchor").localRotation = new Quaternion(0f, 0.258819f, 0f, 0.9659258f);
         Run("hand right 0 -200 -300", "wait 0.02", "press WeaponButton", "wait 0.02", "press WeaponButton", "wait 0.02");
@@ -157,7 +157,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void J13_FirstAttackHandChargesWithTheTurnedPalmAndFires()
+    public void FirstAttackHandChargesWithTheTurnedPalmAndFires()
     {
         Scene.Build(firstAttackHand: true);
         Run("hand right 0 -200 -300 normal 0 1 0", "wait 0.02");
@@ -172,7 +172,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void J14_MushroomTouchingTheBottleMakesAPotion()
+    public void MushroomTouchingTheBottleMakesAPotion()
     {
         Vector3 mushroom = Rest("Item_Mushroom"), bottle = Rest("Item_Bottle");
         Run(Hand("left", mushroom, "sphere 30"), Hand("right", bottle), "wait 0.04", Hand("right", mushroom + Vector3.forward * 0.06f), "wait 0.1", Hand("right", bottle), "wait 0.04");
@@ -182,7 +182,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void J15_MushroomHealsThirtyPotionSixtyEssenceAndBottleOnlyGoBack()
+    public void MushroomHealsThirtyPotionSixtyEssenceAndBottleOnlyGoBack()
     {
         Vector3 player = Scene.PlayerStart;
         Run(Hand("right", Rest("Item_Mushroom")), "wait 0.1", Hand("right", player), "wait 0.1");
@@ -197,7 +197,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void J16_InventoryStartsWithItsCountsAndHidesEmptyItems()
+    public void InventoryStartsWithItsCountsAndHidesEmptyItems()
     {
         Run("wait 0.02");
         Assert.Equal(new[] { "99", "2", "2", "" }, new[] { "Label_Bottle", "Label_Mushroom", "Label_Potion", "Label_Essence" }.Select(Label));
@@ -205,7 +205,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void J17_LostHandsParkTheWeaponsCloseThePanelAndReturnItems()
+    public void LostHandsParkTheWeaponsCloseThePanelAndReturnItems()
     {
         Vector3 bottle = Rest("Item_Bottle");
         Run(Hand("right", bottle), "hand left 0 -300 -300 sphere 30 normal 0 1 0", "wait 0.04", "press WeaponButton",
@@ -217,7 +217,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void J18_TutorialShowsHintsOneAndTwoThenHidesTwo()
+    public void TutorialShowsHintsOneAndTwoThenHidesTwo()
     {
         Run("wait 0.02");
         Assert.DoesNotContain(Hints(), h => h.activeSelf);
@@ -231,7 +231,7 @@ public class JobTests : Play
     static GameObject[] Hints() => new[] { Game.Tuturial1, Game.Tuturial2, Game.Tuturial3, Game.Tuturial4, Game.Tuturial5, Game.Tuturial6 };
 
     [Fact]
-    public void J19_WildMushroomsAreSpreadInTheirRanges()
+    public void WildMushroomsAreSpreadInTheirRanges()
     {
         Run("wait 0.02");
         var spread = GameObject.FindGameObjectsWithTag("Mushroom").Skip(1).Select(g => g.transform.position).ToList();
@@ -240,7 +240,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void J20_HitsLowerHealthAndTheOverlayFollowsHealingAdds()
+    public void HitsLowerHealthAndTheOverlayFollowsHealingAdds()
     {
         GameObject manager = Find("GameManager");
         Run("wait 0.02");
@@ -256,7 +256,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void J21_EnemyAttacksInRangeTakesDamageAndDies()
+    public void EnemyAttacksInRangeTakesDamageAndDies()
     {
         Run("wait 0.1");
         Assert.Equal("Walk", Get<Animation>("Slime").playing);
@@ -289,7 +289,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void J22_SwordAndParticlesDamageEnemies()
+    public void SwordAndParticlesDamageEnemies()
     {
         GameObject slime = Find("Slime");
         Run("hand right 0 -200 -300", "wait 0.02", "press WeaponButton", "wait 0.04");
@@ -302,7 +302,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void J23_BodyTurnsWithTheHeadAndTheRigStaysAbove()
+    public void BodyTurnsWithTheHeadAndTheRigStaysAbove()
     {
         Get<Transform>("CenterEyeAnchor").localRotation = new Quaternion(0f, 0.7071068f, 0f, 0.7071068f);
         Find("Player").transform.position = new Vector3(5f, 1f, 5f);
@@ -312,14 +312,14 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void J24_TriggerContactLogsColliderEnterOnce()
+    public void TriggerContactLogsColliderEnterOnce()
     {
         Assert.Contains("Collider Enter", Run(Hand("right", Rest("Item_Bottle")), "wait 0.1"));
         Assert.DoesNotContain("Collider Enter", Run("wait 0.1"));
     }
 
     [Fact]
-    public void J25_TrackedHandsAreReadWithoutError()
+    public void TrackedHandsAreReadWithoutError()
     {
         string log = Run("hand left 0 -300 -300 sphere 30", "hand right 0 -200 -300", "wait 0.1", "nohand left", "wait 0.1");
         Assert.DoesNotContain("Exception", log);
